@@ -1,0 +1,9 @@
+using DevExpress.XtraBars;
+
+namespace StatusBar
+{
+    interface IStatusBar
+    {
+        BarManager GetBarManager();
+    }
+}

@@ -1,0 +1,6 @@
+namespace TDStBar
+{
+	public class TTDStatusBar : Borland.Vcl.TPanel
+	{
+	}
+}
