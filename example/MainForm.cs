@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using Aras.Client.Controls;
 using System.Windows.Forms;
 using ClassDefine;
 using DevExpress.XtraBars;
@@ -11,6 +13,8 @@ namespace Example
         private readonly BarManager barManager = new BarManager();
         private readonly StatusBarInf statusBarInf = new StatusBarInf();
         private readonly Timer clock = new Timer { Interval = 1000 };
+        private readonly StatusBarCell textCell = new StatusBarCell { Text = "Connected to the server", Dock = DockStyle.Fill };
+        private readonly StatusBarCell popupCell = new StatusBarCell { Type = StatusBarType.TEXT | StatusBarType.POPUP_MESSAGE, Text = "Notifications", Dock = DockStyle.Right, Width = 160 };
 
         public MainForm()
         {
@@ -18,6 +22,15 @@ namespace Example
             Width = 640;
             Height = 320;
             barManager.Form = this;
+
+            textCell.Image = new Bitmap(SystemIcons.Information.ToBitmap(), 16, 16);
+            var cells = new Panel { Dock = DockStyle.Bottom, Height = 20 };
+            cells.Controls.Add(textCell);
+            cells.Controls.Add(popupCell);
+            Controls.Add(cells);
+            popupCell.GetNotificationControl().Add("Item saved");
+            popupCell.GetNotificationControl().Add("2 new messages");
+            Shown += (s, e) => popupCell.ShowPopup(10);
 
             statusBarInf.SetPropertyValue("IForm", this);
             statusBarInf.UserName = "admin";
