@@ -1,6 +1,6 @@
 namespace TDStBar
 {
-	public class TTDStatusBar : Borland.Vcl.TPanel
+	public partial class TTDStatusBar : Borland.Vcl.TPanel
 	{
 	}
 }

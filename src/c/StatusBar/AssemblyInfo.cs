@@ -1,4 +1,3 @@
-using AssemblyInfoConstants.Units;
 using Borland.Delphi.System;
 
 namespace StatusBar.Units {

@@ -11,7 +11,7 @@ using Borland.Vcl.Units;
 
 namespace TDStBar {
     [TUnitName("TDStBar")]
-    public class TTDStatusBar : Borland.Vcl.TPanel {
+    public partial class TTDStatusBar : Borland.Vcl.TPanel {
         #region Class TTDStatusBar reference
         [ComVisible(false)]
         [CLSCompliant(false)]
