@@ -354,7 +354,7 @@ namespace Borland.Vcl
     {
         public TLabel(Component AOwner) { }
 
-        public string Caption { get { return Text; } set { Text = value; } }
+        public string Caption { set { Text = value; } }
     }
 
     public class TBitBtn : Button
@@ -367,7 +367,7 @@ namespace Borland.Vcl
             Click += (sender, e) => OnClick?.Invoke(this);
         }
 
-        public string Caption { get { return Text; } set { Text = value; } }
+        public string Caption { set { Text = value; } }
 
         public bool ParentFont { set { base.Font = value ? null : base.Font; } }
 

@@ -32,7 +32,7 @@ namespace Tests
             bar.Parent = form;
             form.Size = new Size(500, 200);
             form.Show();
-            Pump();
+            Pump(200);
             return bar;
         }
 
