@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
+using System.Windows.Forms;
 using Aras.Client.Controls;
 using Borland.Vcl;
-using System.Windows.Forms;
 using ClassDefine;
 using DevExpress.XtraBars;
 using StatusBar;

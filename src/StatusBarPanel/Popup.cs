@@ -8,13 +8,8 @@ namespace Aras.Client.UI.WinForms
     public enum PopupAnimations
     {
         None = 0,
-        LeftToRight = 1,
-        RightToLeft = 2,
-        TopToBottom = 4,
         BottomToTop = 8,
-        Center = 0x10,
-        Slide = 0x40000,
-        Blend = 0x80000
+        Slide = 0x40000
     }
 
     /// <summary>A drop-down that shows its content control with no padding.</summary>
