@@ -43,6 +43,7 @@ namespace Tests
 
         static Form Show(StatusBarCell cell)
         {
+            Control.CheckForIllegalCrossThreadCalls = true;
             var form = new Form { Width = 300, Height = 200 };
             cell.SetBounds(10, 100, 200, 20);
             form.Controls.Add(cell);
@@ -127,6 +128,26 @@ namespace Tests
                 Pump(1000);
                 Assert.False(PopupShows(cell));
                 Assert.Equal(0, cell.NotificationMessagesPanel.Count);
+
+                messages.Add("again");
+                cell.ShowPopup(1);
+                Pump(300);
+                Assert.True(PopupShows(cell));
+            }
+        }
+
+        [Fact]
+        public void PopupMessageCellClosesWhenItsMessagesLoseFocus()
+        {
+            var cell = new StatusBarCell { Type = StatusBarType.TEXT | StatusBarType.POPUP_MESSAGE };
+            using (var form = Show(cell))
+            {
+                cell.GetNotificationControl().Add("saved");
+                cell.ShowPopup(0);
+                Pump(100);
+                Click(cell.NotificationMessagesPanel, "OnLostFocus");
+                Pump(SystemInformation.DoubleClickTime + 300);
+                Assert.False(PopupShows(cell));
             }
         }
 

@@ -53,14 +53,5 @@ namespace Aras.Client.UI.WinForms
 
         /// <summary>Gets/sets how the popup is animated when it shows.</summary>
         public PopupAnimations ShowingAnimation { get; set; }
-
-        /// <summary>Closes the popup on its own thread, so a timer's thread may close it.</summary>
-        public new void Close()
-        {
-            if (InvokeRequired)
-                BeginInvoke(new MethodInvoker(base.Close));
-            else
-                base.Close();
-        }
     }
 }

@@ -78,6 +78,7 @@ namespace Aras.Client.Controls
                 }
                 message.PopupControl.AutoClose = false;
                 message.PopupControl.ShowingAnimation = PopupAnimations.BottomToTop | PopupAnimations.Slide;
+                message.PopupControl.VisibleChanged -= new EventHandler(PopupMessagePanel_OnClicked);
                 message.PopupControl.Show(this, new Point(0, 0), ToolStripDropDownDirection.AboveRight);
                 message.PopupControl.VisibleChanged += new EventHandler(PopupMessagePanel_OnClicked);
             }
@@ -149,6 +150,7 @@ namespace Aras.Client.Controls
                 message.PopupControl.Closed += new ToolStripDropDownClosedEventHandler(PopupControl_Closed);
                 message.PopupControl.Opened += new EventHandler(PopupControl_Opened);
                 timer = new System.Timers.Timer();
+                timer.SynchronizingObject = this;
                 timer.Elapsed += new ElapsedEventHandler(this.OnElapsed);
                 _locker = new Object();
             }
@@ -189,11 +191,11 @@ namespace Aras.Client.Controls
 
         private void closePopupMessagePanel()
         {
+            Thread.Sleep(SystemInformation.DoubleClickTime);
             lock (_locker)
             {
-                Thread.Sleep(SystemInformation.DoubleClickTime);
                 if (message != null)
-                    message.PopupControl.Close();
+                    BeginInvoke(new MethodInvoker(message.PopupControl.Close));
             }
         }
 
