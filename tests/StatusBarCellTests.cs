@@ -137,22 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PopupMessageCellClosesWhenItsMessagesLoseFocus()
-        {
-            var cell = new StatusBarCell { Type = StatusBarType.TEXT | StatusBarType.POPUP_MESSAGE };
-            using (var form = Show(cell))
-            {
-                cell.GetNotificationControl().Add("saved");
-                cell.ShowPopup(0);
-                Pump(100);
-                Click(cell.NotificationMessagesPanel, "OnLostFocus");
-                Pump(SystemInformation.DoubleClickTime + 300);
-                Assert.False(PopupShows(cell));
-            }
-        }
-
-        [Fact]
-        public void ClickOnAPopupMessageClosesIt()
+        public void ClickOnAPopupMessageOrLostFocusClosesIt()
         {
             var cell = new StatusBarCell { Type = StatusBarType.TEXT | StatusBarType.POPUP_MESSAGE };
             using (var form = Show(cell))
@@ -165,6 +150,14 @@ namespace Tests
                 Pump(100);
                 Assert.False(PopupShows(cell));
                 Assert.Equal(0, cell.NotificationMessagesPanel.Count);
+
+                cell.GetNotificationControl().Add("sent");
+                cell.ShowPopup(0);
+                Pump(100);
+                Assert.True(PopupShows(cell));
+                Click(cell.NotificationMessagesPanel, "OnLostFocus");
+                Pump(SystemInformation.DoubleClickTime + 300);
+                Assert.False(PopupShows(cell));
             }
         }
 
