@@ -1,5 +1,5 @@
 // Stand-in for Borland VCL for .NET (Borland.Delphi, Borland.Vcl), which no registry serves:
-// only the members that TTDStatusBar (src/c) calls, built on WinForms controls.
+// only the members that TTDStatusBar (src/TDStatusBar) calls, built on WinForms controls.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
