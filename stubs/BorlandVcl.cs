@@ -13,10 +13,10 @@ using Borland.Vcl.Units;
 namespace Borland.Delphi
 {
     /// <summary>The base of class references: a class whose components a designer creates.</summary>
-    public class __na21253d601aa31a4612b438b
+    public class TClass
     {
         protected global::System.RuntimeTypeHandle FInstanceTypeHandle;
-        protected __na21253d601aa31a4612b438b FClassParent;
+        protected TClass FClassParent;
     }
 }
 
@@ -66,18 +66,18 @@ namespace Borland.Vcl.Units
     /// <summary>The component palette: the classes registered on each page.</summary>
     public static class Classes
     {
-        static readonly Dictionary<string, List<__na21253d601aa31a4612b438b>> pages = new Dictionary<string, List<__na21253d601aa31a4612b438b>>();
+        static readonly Dictionary<string, List<TClass>> pages = new Dictionary<string, List<TClass>>();
 
-        public static void RegisterComponents(string Page, __na21253d601aa31a4612b438b[] ComponentClasses)
+        public static void RegisterComponents(string Page, TClass[] ComponentClasses)
         {
             if (!pages.ContainsKey(Page))
-                pages[Page] = new List<__na21253d601aa31a4612b438b>();
+                pages[Page] = new List<TClass>();
             pages[Page].AddRange(ComponentClasses);
         }
 
-        public static __na21253d601aa31a4612b438b[] GetComponentClasses(string Page)
+        public static TClass[] GetComponentClasses(string Page)
         {
-            return pages.ContainsKey(Page) ? pages[Page].ToArray() : new __na21253d601aa31a4612b438b[0];
+            return pages.ContainsKey(Page) ? pages[Page].ToArray() : new TClass[0];
         }
     }
 }
@@ -228,16 +228,16 @@ namespace Borland.Vcl
             base.Dispose(disposing);
         }
 
-        public class __n861fcff202ffccfb11eab08b : __na21253d601aa31a4612b438b
+        public class TPanelClass : TClass
         {
-            public static readonly __n861fcff202ffccfb11eab08b __nb235c1e93c71e7796b98d39c = new __n861fcff202ffccfb11eab08b();
+            public static readonly TPanelClass Instance = new TPanelClass();
 
-            public __n861fcff202ffccfb11eab08b()
+            public TPanelClass()
             {
                 FInstanceTypeHandle = typeof(TPanel).TypeHandle;
             }
 
-            public virtual object __n44d8890f883820620ec58307(Component AOwner)
+            public virtual object Create(Component AOwner)
             {
                 return new TPanel(AOwner);
             }

@@ -147,7 +147,7 @@ namespace Tests
         {
             TDStBar.Units.TDStBar.Register();
             var registered = Classes.GetComponentClasses("TestDirector").OfType<TTDStatusBar.TTDStatusBarClass>().First();
-            Assert.IsType<TTDStatusBar>(registered.__n44d8890f883820620ec58307(null));
+            Assert.IsType<TTDStatusBar>(registered.Create(null));
         }
 
         [Fact]

@@ -8,11 +8,11 @@ namespace TDStBar.Units {
 	{
 		public static void Register()
 		{
-			Borland.Delphi.__na21253d601aa31a4612b438b[] unnamed0 = new Borland.Delphi.__na21253d601aa31a4612b438b[1];
+			Borland.Delphi.TClass[] componentClasses = new Borland.Delphi.TClass[1];
 
-			unnamed0[0] = TTDStatusBar.TTDStatusBarClass.Instance;
+			componentClasses[0] = TTDStatusBar.TTDStatusBarClass.Instance;
 
-			Classes.RegisterComponents("TestDirector", unnamed0);
+			Classes.RegisterComponents("TestDirector", componentClasses);
 		}
 
 	}

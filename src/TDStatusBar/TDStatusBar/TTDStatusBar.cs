@@ -15,17 +15,17 @@ namespace TDStBar {
         #region Class TTDStatusBar reference
         [ComVisible(false)]
         [CLSCompliant(false)]
-        public class TTDStatusBarClass : Borland.Vcl.TPanel.__n861fcff202ffccfb11eab08b {
+        public class TTDStatusBarClass : Borland.Vcl.TPanel.TPanelClass {
             public static TTDStatusBarClass Instance;
 
             // Constructor.
             public TTDStatusBarClass() : base() {
                 // Here we set the instance type handle.
                 FInstanceTypeHandle = typeof(TTDStatusBar).TypeHandle;
-                FClassParent = Borland.Vcl.TPanel.__n861fcff202ffccfb11eab08b.__nb235c1e93c71e7796b98d39c;
+                FClassParent = Borland.Vcl.TPanel.TPanelClass.Instance;
             }
             
-            public override object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner) {
+            public override object Create(System.ComponentModel.Component AOwner) {
                 object Result;
                 Result = new TTDStatusBar(AOwner);
                 return Result;
