@@ -52,7 +52,7 @@ namespace Borland.Vcl.Units
     {
         public const int WM_SIZE = 0x0005;
         public const int WM_PAINT = 0x000F;
-        internal const int CN_DRAWITEM = 0xBC2B;
+        public const int CN_DRAWITEM = 0xBC2B;
     }
 
     public static class Forms

@@ -129,7 +129,7 @@ namespace TDStBar {
                 }
             }
         }
-        [MessageMethod(0xBC2B)]
+        [MessageMethod(Messages.CN_DRAWITEM)]
         virtual public void CNDrawItem(ref TWMDrawItem Message) {
             object _temp_Message = Message;
             this.DefaultHandler(ref _temp_Message);
