@@ -212,8 +212,7 @@ namespace StatusBar
                 try
                 {
                     IMainForm form = IForm as IMainForm;
-                    BarManager _barManager = form.GetBarManager() as BarManager;//获取状态条
-                    barManager = _barManager;
+                    barManager = form.GetBarManager() as BarManager;//获取状态条
                 }
                 catch (Exception ex)
                 {

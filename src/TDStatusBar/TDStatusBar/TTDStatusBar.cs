@@ -26,9 +26,7 @@ namespace TDStBar {
             }
             
             public override object Create(System.ComponentModel.Component AOwner) {
-                object Result;
-                Result = new TTDStatusBar(AOwner);
-                return Result;
+                return new TTDStatusBar(AOwner);
             }
             
             /* static constructor */
@@ -56,26 +54,20 @@ namespace TDStBar {
             this.FStatusBar.Panels = Value;
         }
         internal /*private*/ TStatusPanels GetPanels() {
-            TStatusPanels Result;
-            Result = this.FStatusBar.Panels;
-            return Result;
+            return this.FStatusBar.Panels;
         }
         internal /*private*/ void SetSimplePanel(bool Value) {
             this.FStatusBar.SimplePanel = Value;
         }
         internal /*private*/ bool GetSimplePanel() {
-            bool Result;
-            Result = this.FStatusBar.SimplePanel;
-            return Result;
+            return this.FStatusBar.SimplePanel;
         }
         internal /*private*/ void SetSizeGrip(bool Value) {
             this.FStatusBar.SizeGrip = Value;
             this.FSizeGrip = Value;
         }
         internal /*private*/ bool GetSizeGrip() {
-            bool Result;
-            Result = this.FSizeGrip;
-            return Result;
+            return this.FSizeGrip;
         }
         internal /*private*/ void SetDisplayGrip() {
             if (Borland.Vcl.Units.Forms.GetParentForm(this, true) != null) {
@@ -92,25 +84,19 @@ namespace TDStBar {
             this.FProgressBar.Min = Value;
         }
         internal /*private*/ int GetMin() {
-            int Result;
-            Result = this.FProgressBar.Min;
-            return Result;
+            return this.FProgressBar.Min;
         }
         internal /*private*/ void SetMax(int Value) {
             this.FProgressBar.Max = Value;
         }
         internal /*private*/ int GetMax() {
-            int Result;
-            Result = this.FProgressBar.Max;
-            return Result;
+            return this.FProgressBar.Max;
         }
         internal /*private*/ void SetPosition(int Value) {
             this.FProgressBar.Position = Value;
         }
         internal /*private*/ int GetPosition() {
-            int Result;
-            Result = this.FProgressBar.Position;
-            return Result;
+            return this.FProgressBar.Position;
         }
         internal /*private*/ void RefreshPosition() {
             int x, n;
@@ -179,7 +165,6 @@ namespace TDStBar {
         public bool butt_create(int panel_no, int bposition, string capt) {
             bool Result = false;
             Borland.Vcl.TBitBtn bbt;
-            Result = false;
             if (panel_no >= 0 && panel_no <= this.Panels.Count - 1 && this.butt == null) {
                 this.Fbt_panel_no = panel_no;
                 this.Fbt_position = bposition;
@@ -327,9 +312,7 @@ namespace TDStBar {
         [Browsable(false)]
         public Borland.Vcl.TProgressBar ProgressBar {
             get {
-                Borland.Vcl.TProgressBar Result;
-                Result = this.FProgressBar;
-                return Result;
+                return this.FProgressBar;
             }
         }
         #endregion
@@ -338,9 +321,7 @@ namespace TDStBar {
         [Browsable(false)]
         public Borland.Vcl.TImage ConnectionImage {
             get {
-                Borland.Vcl.TImage Result;
-                Result = this.FConnectionImage;
-                return Result;
+                return this.FConnectionImage;
             }
         }
         #endregion
@@ -349,9 +330,7 @@ namespace TDStBar {
         [Browsable(false)]
         public Borland.Vcl.TImage ModeImage {
             get {
-                Borland.Vcl.TImage Result;
-                Result = this.FModeImage;
-                return Result;
+                return this.FModeImage;
             }
         }
         #endregion
@@ -360,9 +339,7 @@ namespace TDStBar {
         [Browsable(false)]
         public Borland.Vcl.TImage ModeDropdownImage {
             get {
-                Borland.Vcl.TImage Result;
-                Result = this.FModeDropdownImage;
-                return Result;
+                return this.FModeDropdownImage;
             }
         }
         #endregion
@@ -371,9 +348,7 @@ namespace TDStBar {
         [Browsable(true)]
         public int Min {
             get {
-                int Result;
-                Result = this.GetMin();
-                return Result;
+                return this.GetMin();
             }
             set {
                 this.SetMin(value);
@@ -385,9 +360,7 @@ namespace TDStBar {
         [Browsable(true)]
         public int Max {
             get {
-                int Result;
-                Result = this.GetMax();
-                return Result;
+                return this.GetMax();
             }
             set {
                 this.SetMax(value);
@@ -399,9 +372,7 @@ namespace TDStBar {
         [Browsable(true)]
         public int Position {
             get {
-                int Result;
-                Result = this.GetPosition();
-                return Result;
+                return this.GetPosition();
             }
             set {
                 this.SetPosition(value);
@@ -413,9 +384,7 @@ namespace TDStBar {
         [Browsable(true)]
         public Borland.Vcl.TStatusPanels Panels {
             get {
-                Borland.Vcl.TStatusPanels Result;
-                Result = this.GetPanels();
-                return Result;
+                return this.GetPanels();
             }
             set {
                 this.SetPanels(value);
@@ -427,9 +396,7 @@ namespace TDStBar {
         [Browsable(true)]
         public bool SimplePanel {
             get {
-                bool Result;
-                Result = this.GetSimplePanel();
-                return Result;
+                return this.GetSimplePanel();
             }
             set {
                 this.SetSimplePanel(value);
@@ -441,9 +408,7 @@ namespace TDStBar {
         [Browsable(true)]
         public bool SizeGrip {
             get {
-                bool Result;
-                Result = this.GetSizeGrip();
-                return Result;
+                return this.GetSizeGrip();
             }
             set {
                 this.SetSizeGrip(value);
